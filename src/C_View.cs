@@ -117,7 +117,7 @@ public class C_View : MonoBehaviour
             FenveFen.SceneLoader.Instance.SwitchToScene(FenveFen.Scenes.game, FenveFen.SceneLoader.TransitionMethod.Default);
             mc_audio.f_PlayBut();
         }
-        else if (_butType == C_Enums.ButType.buy)
+        else if (_butType == C_Enums.ButType.admob)
         {
             BillingManager.Instance.Purchase("admob");
         }

@@ -18,7 +18,7 @@ public class CanvasBlocker : MonoBehaviour, IPointerClickHandler
     {
         if (OnCanvasLocked != null)
         {
-            OnCanvasLocked(true);
+            OnCanvasLocked(false);
         }
     }
 

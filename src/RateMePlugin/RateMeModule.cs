@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using UnityEngine.SceneManagement;
 
 namespace RateMePlugin {
     [RequireComponent(typeof(AudioSource))]
@@ -179,6 +180,10 @@ namespace RateMePlugin {
                     AudioController.StopStream(src);
                     
 					promoCanvas.SetActive(true);
+                    if(!string.IsNullOrEmpty(nextScene)) {
+                        SceneManager.LoadScene(nextScene);
+                        nextScene = null;
+                    }
                 }
             }
 

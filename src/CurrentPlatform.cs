@@ -1,0 +1,4 @@
+public enum CurrentPlatform
+{
+    Android, iOS, WP8
+}

@@ -1,0 +1,8 @@
+namespace FenveFen
+{
+    public enum AnalyticsEvents
+    {
+        StartApplication, CloseApplication, LogScreen, BannerClicked, InterstitialClicked,
+        OpenPub, OpenPromo, Custom, NeatPlugError, HomeAdsError
+    }
+}
