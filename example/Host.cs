@@ -22,7 +22,7 @@ namespace Example
             EngineHost.Build(SceneBuilder.MakePersistent);
             EngineHost.RunInitializers(typeof(C_View).Assembly);
             SceneManager.LoadScene("menu");
-            EngineHost.Frame(Step);
+            Frames(2);
         }
 
         public void Run(TextReader input)
@@ -39,12 +39,13 @@ namespace Example
             string arg = words.Length > 1 ? words[1].Trim() : "";
             switch (words[0])
             {
-                case "tap": Pointer(arg, true); Pointer(arg, false); break;
-                case "down": Pointer(arg, true); break;
-                case "move": Pointer(arg, true); break;
+                case "tap":
+                case "down":
+                case "move":
                 case "up":
-                    if (Input.GetMouseButton(0)) Pointer(arg, true);
-                    Pointer(arg, false);
+                    if (!(Locate(arg) is Vector3 pos)) break;
+                    if (words[0] != "up" || Input.GetMouseButton(0)) Pointer(pos, true);
+                    if (words[0] == "tap" || words[0] == "up") Pointer(pos, false);
                     break;
                 case "click": Click(arg); break;
                 case "key":
@@ -65,17 +66,24 @@ namespace Example
         static GameObject Find(string name) => EngineHost.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>())
             .Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
 
-        static void Pointer(string target, bool held)
+        static Vector3? Locate(string target)
         {
             string[] xy = target.Split(',');
-            Vector3 pos;
             if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
                 && float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
-                pos = new Vector3(x, y, 0);
-            else if (Find(target) is GameObject go && Camera.main != null)
-                pos = Camera.main.WorldToScreenPoint(go.transform.position);
-            else { Console.WriteLine("Nothing named " + target); return; }
-            Input.SetPointer(new Vector3(pos.x, pos.y, 0), held);
+                return new Vector3(x, y, 0);
+            if (Find(target) is GameObject go && Camera.main != null)
+            {
+                Vector3 p = Camera.main.WorldToScreenPoint(go.transform.position);
+                return new Vector3(p.x, p.y, 0);
+            }
+            Console.WriteLine("Nothing named " + target);
+            return null;
+        }
+
+        static void Pointer(Vector3 pos, bool held)
+        {
+            Input.SetPointer(pos, held);
             Frames(1);
         }
 
