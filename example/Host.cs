@@ -96,10 +96,14 @@ namespace Example
             var data = new PointerEventData(EventSystem.current) { position = Camera.main != null ? Camera.main.WorldToScreenPoint(go.transform.position) : Vector3.zero };
             foreach (Behaviour b in go.GetComponents<Behaviour>().Where(b => b.enabled))
             {
-                (b as IPointerDownHandler)?.OnPointerDown(data);
-                (b as IPointerClickHandler)?.OnPointerClick(data);
-                if (b is Button button) button.onClick.Invoke();
-                if (b is Toggle toggle) toggle.isOn = !toggle.isOn;
+                try
+                {
+                    (b as IPointerDownHandler)?.OnPointerDown(data);
+                    (b as IPointerClickHandler)?.OnPointerClick(data);
+                    if (b is Button button) button.onClick.Invoke();
+                    if (b is Toggle toggle) toggle.isOn = !toggle.isOn;
+                }
+                catch (Exception e) { Debug.LogError(e.GetType().Name + ": " + e.Message); }
             }
             Frames(1);
         }

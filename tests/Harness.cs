@@ -3,6 +3,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -66,6 +68,24 @@ namespace Tests
             Directory.SetCurrentDirectory(dir);
             new Example.Host().Start();
         }
+
+        public static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++) EngineHost.Frame(1f / 30);
+        }
+
+        // A scene loaded afresh, with the pointer up.
+        public static void Load(string scene)
+        {
+            Start();
+            Input.SetPointer(Vector3.zero, false);
+            SceneManager.LoadScene(scene);
+            Frames(3);
+        }
+
+        // An object of the scene by name, inactive ones too.
+        public static GameObject Find(string name) => EngineHost.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>(true))
+            .Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
 
         public static void Run(params string[] commands)
         {
