@@ -30,6 +30,7 @@ namespace Example
             string line;
             while (!EngineHost.QuitRequested && (line = input.ReadLine()) != null)
                 if (line.Trim().Length > 0) Command(line.Trim());
+            PlayerPrefs.Save();
         }
 
         public void Command(string line)

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Application, PlayerPrefs (kept in PlayerPrefs.txt in the working directory) and WWW.
+// Stand-in for UnityEngine's Application, PlayerPrefs (written to PlayerPrefs.txt in the working directory by Save) and WWW.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -52,7 +52,7 @@ namespace UnityEngine
             : new Dictionary<string, string>();
 
         static string Get(string key) => Prefs.TryGetValue(key, out string v) ? v : null;
-        static void Set(string key, string value) { Prefs[key] = value; Save(); }
+        static void Set(string key, string value) => Prefs[key] = value;
 
         public static int GetInt(string key, int defaultValue = 0) => int.TryParse(Get(key), out int v) ? v : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0) => float.TryParse(Get(key), NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : defaultValue;
@@ -61,8 +61,8 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => Set(key, value.ToString(CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Set(key, value);
         public static bool HasKey(string key) => Prefs.ContainsKey(key);
-        public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
-        public static void DeleteAll() { Prefs.Clear(); Save(); }
+        public static void DeleteKey(string key) => Prefs.Remove(key);
+        public static void DeleteAll() => Prefs.Clear();
         public static void Save() => System.IO.File.WriteAllLines(File, Prefs.Select(p => p.Key + "\t" + p.Value));
     }
 
@@ -77,7 +77,6 @@ namespace UnityEngine
 
         public bool isDone => m_task.IsCompleted;
         public override bool keepWaiting => !isDone;
-        public string error => m_task.IsFaulted ? m_task.Exception.GetBaseException().Message : null;
         public byte[] bytes => m_task.IsCompletedSuccessfully ? m_task.Result : new byte[0];
 
         public Texture2D texture
