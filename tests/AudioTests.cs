@@ -59,6 +59,19 @@ namespace Tests
         }
 
         [Fact]
+        public void ReleaseStopsWhatWasPlayedAndKeepsTheMusicOnceWhenAsked()
+        {
+            Menu();
+            AudioController.PlaySound(Click);
+            AudioController.PlayMusic(Click);
+            AudioController.DoNotReleaseMusic();
+            AudioController.Release();
+            Assert.Equal(1, Count(Pool(), "playing"));
+            AudioController.Release();
+            Assert.Equal(0, Count(Pool(), "playing"));
+        }
+
+        [Fact]
         public void CrossFadeFadesOutSwapsAndFadesBackToTheOldVolume()
         {
             Menu();

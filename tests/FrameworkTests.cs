@@ -39,20 +39,14 @@ namespace Tests
         }
 
         [Fact]
-        public void SwitchReleasesSoundsKeepsMusicOnceAndLoadsTheNamedScene()
+        public void SwitchLoadsTheNamedSceneAndKeepsWhatIsPlaying()
         {
             Menu();
             AudioController.PlaySound("Button - Click");
-            AudioController.PlayMusic("Button - Click");
-            AudioController.DoNotReleaseMusic();
             SceneLoader.Instance.SwitchToScene(Scenes.game);
             Frames(2);
             Assert.Equal(1, Count(Pool(), "playing"));
             Assert.Contains("\nGame ", Shown());
-            SceneLoader.Instance.SwitchToScene(Scenes.Push);
-            Frames(2);
-            Assert.Equal(0, Count(Pool(), "playing"));
-            Assert.Contains("\nPushCanvas ", Shown());
         }
 
         [Fact]

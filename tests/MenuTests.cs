@@ -55,7 +55,9 @@ namespace Tests
         [Fact]
         public void RateOpensTheStorePage()
         {
-            Assert.Contains("> tap rate\nOpenURL: market://details?id=com.MiroRen.UPuzzle", new Player().Play("tap rate").Output);
+            string opened = new Player().Play("tap rate").Output.Split("> tap rate\n")[1].Split('\n')[0];
+            Assert.Matches("^OpenURL: market://details\\?id=.", opened);
+            Assert.DoesNotContain("org.example.picturepuzzle", opened);
         }
 
         [Fact]

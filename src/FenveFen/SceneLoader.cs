@@ -18,8 +18,6 @@ namespace FenveFen
 
         public void SwitchToScene(Scenes scene, TransitionMethod method = TransitionMethod.Default)
         {
-            AudioController.Release();
-
             CoroutineHandler.Start(new LoadableScene(scene.ToString()).GetEnumerator());
         }
     }
