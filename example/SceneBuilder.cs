@@ -164,7 +164,6 @@ namespace Example
             return EngineHost.Prefab(loca.gameObject);
         }
 
-        // C_Audio before C_View on the same object, so C_Audio.Start has read "sound" when C_View.Start shows it.
         static C_View View(C_Enums.GameType type)
         {
             var go = new GameObject("View");

@@ -67,7 +67,8 @@ public static class AudioController
 				// loop index.
 				AudioClip clip = clips [i];
 				seq.InsertCallback (delay, delegate() {
-					PlayStream (GetSrc(), clip);
+					if (clip != null)
+						PlayStream (GetSrc(), clip);
 				});
 				// A missing clip adds neither its length nor the interval.
 				if (clips [i] == null)
@@ -296,7 +297,7 @@ public static class AudioController
     }
 
     /// <summary>
-    /// Unpausing plays a source only when its category is enabled; otherwise it stays paused.
+    /// Unpausing resumes a paused source only when its category is enabled; otherwise it stays paused.
     /// </summary>
     private static void PauseSources(List<AudioSource> sources, bool pause, bool enabled)
     {
@@ -306,7 +307,7 @@ public static class AudioController
                 source.Pause();
             else
                 if (enabled)
-                    source.Play();
+                    source.UnPause();
         }
     }
     public static void PauseStreams(bool pause)

@@ -15,7 +15,7 @@ public class C_Audio : MonoBehaviour {
 	private	string	mk_sound = "sound";
 	
 	// Use this for initialization
-	void Start () {
+	void Awake () {
 		// On first run this stores 1, so sound defaults to on.
 		if (!PlayerPrefs.HasKey(mk_sound)) {
 			PlayerPrefs.SetInt(mk_sound, 1);

@@ -93,7 +93,7 @@ public static class ObtavelPushService
 		pstargeturl = "market://details?id=" + pn_push[5];
 		if (psimgurl.Length > 0) {
 			try {
-				if (!(psimgurl.Substring (0, 7).Equals ("http://") || psimgurl.Substring (0, 8).Equals ("https://"))) {
+				if (!(psimgurl.StartsWith ("http://") || psimgurl.StartsWith ("https://"))) {
 					psimgurl = "http://" + psimgurl;
 					CoroutineHandler.Start (PNLoadImg (psimgurl));
 				}
@@ -255,6 +255,7 @@ public static class ObtavelPushService
 			WWW wwwimg = new WWW (psimgurl);
 			yield return wwwimg;
 			Texture2D tex = wwwimg.texture;
+			wwwimg.Dispose ();
 			Rect rec = new Rect (0, 0, tex.width, tex.height);
 			Vector2 pivot = new Vector2 (.5f, .5f);
 			pssprite = Sprite.Create (tex, rec, pivot);

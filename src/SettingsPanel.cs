@@ -76,15 +76,15 @@ public class SettingsPanel : MonoBehaviour
 	
 
     /// <summary>
-    /// Toggles the panel. It hides the promo canvas and disables the colliders of "but"-tagged
-    /// objects so taps don't reach the scene behind.
+    /// Toggles the panel. Opening hides the promo canvas and disables the colliders of "but"-tagged
+    /// objects so taps don't reach the scene behind; closing undoes both.
     /// </summary>
     public void OpenSettingsPannel()
     {
-        promoCanvas.SetActive(false);
+        promoCanvas.SetActive(pannel_shown);
         GameObject[] butList = GameObject.FindGameObjectsWithTag("but");
         for (int i = 0; i < butList.Length; i++)
-            butList[i].GetComponent<BoxCollider>().enabled = false;
+            butList[i].GetComponent<BoxCollider>().enabled = pannel_shown;
         ShowPannel(!pannel_shown);
     }
 

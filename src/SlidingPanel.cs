@@ -103,7 +103,7 @@ public class SlidingPanel:MonoBehaviour
 
     /// <summary>
     /// Maps an item index to verticalNormalizedPosition, where 1 is the top. The first item gives 1
-    /// and the last gives 0. Others use 1 - i/n, so 5 items at index 2 give 0.6.
+    /// and the last gives 0. Others use 1 - i/(n-1), so 5 items at index 2 give 0.5.
     /// </summary>
     private float GetScrollPos(int active_item){
         float scroll_pos;
@@ -112,7 +112,7 @@ public class SlidingPanel:MonoBehaviour
         } else if (active_item == (children.Length-1)) {
             scroll_pos = 0f;
         } else {
-            scroll_pos = 1f - ((float)active_item / children.Length);
+            scroll_pos = 1f - ((float)active_item / (children.Length-1));
         }
 
         return scroll_pos;

@@ -102,15 +102,18 @@ namespace Tests
         }
 
         [Fact]
-        public void UnpausingDoesNotReplayAMutedCategory()
+        public void UnpausingDoesNotReplayAMutedCategoryOrAFinishedSound()
         {
             Menu();
+            AudioController.PlaySound(Click);
+            AudioController.PlaySound(Click);
+            Frames(7);
             AudioController.PlaySound(Click);
             AudioController.PlayMusic(Click);
             AudioController.Pause(true);
             Assert.Equal(0, Count(Pool(), "playing"));
-            GameSettings.EnableSounds(false);
-            Assert.Equal(1, Count(World.Printed(() => AudioController.Pause(false)), "plays on"));
+            GameSettings.EnableMusic(false);
+            AudioController.Pause(false);
             Assert.Equal(1, Count(Pool(), "playing"));
         }
 

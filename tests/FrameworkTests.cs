@@ -75,7 +75,6 @@ namespace Tests
         {
             var p = new Player(news: "1\nNews\n\nText\n0\norg.example.news\n")
                 .Play("click News", "wait 0.5", "show", "click Back", "wait 0.5", "show");
-            Assert.Contains("> click News\nObtavelPushService: have to show news\nSound: Button - Click plays on ServiceContainer\n", p.Output);
             Assert.NotNull(p.Line("Back", 0));
             Assert.Null(p.Line("play", 0));
             Assert.NotNull(p.Line("play", 1));

@@ -44,8 +44,8 @@ namespace Tests
             Language before = GetLanguage();
             try
             {
-                // The first, a middle one (1 - index / count) and the last of six.
-                foreach (var (lang, pos) in new[] { (Language.English, 1f), (Language.German, 2 / 3f), (Language.Spanish, 0f) })
+                // The first, a middle one (1 - index / (count - 1)) and the last of six.
+                foreach (var (lang, pos) in new[] { (Language.English, 1f), (Language.German, 3 / 5f), (Language.Spanish, 0f) })
                 {
                     SetLanguage(lang);
                     World.Load("menu");

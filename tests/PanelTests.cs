@@ -26,6 +26,8 @@ namespace Tests
                 Assert.DoesNotContain("Blocker at", closed);
                 Assert.Contains("\n  Promo at", closed);
                 Assert.DoesNotContain("collider off", closed);
+                World.Run("click SettingsButton", "click SettingsButton", "wait 1");
+                Assert.True(World.Find("Promo").activeSelf && World.Find("play").GetComponent<UnityEngine.BoxCollider>().enabled);
             }
             finally { CanvasBlocker.OnCanvasLocked -= record; }
         }

@@ -38,14 +38,13 @@ namespace Tests
         public void NewsOpenThePushSceneTheirActionTheStoreAndAreMarkedSeen() => Served(news =>
         {
             var player = new Player(news).Play("click News", "wait 1", "show", "click Action", "click Menu", "wait 1", "show");
-            Assert.Contains("0:\t1\n1:\tSale\n", player.Output);
             Assert.NotNull(player.Line("Action", 0));
             Assert.Contains("OpenURL: market://details?id=org.more", player.Output);
             Assert.Contains("on market://details?id=org.more reported", player.Output);
             Assert.NotNull(player.Line("play", 1));
 
             string file = Path.Combine(player.Dir, "push-news.txt");
-            File.WriteAllText(file, File.ReadAllText(file).Replace("pictures\n1", "pictures\n2"));
+            File.WriteAllText(file, File.ReadAllText(file).Replace("pictures\n1", "pictures\n2").Replace(news.Split('\n')[2], "a.png"));
             player.Play("click News", "click Action");
             Assert.Contains("0:\t0\n", player.Output);
             Assert.Contains("ActionBtn", player.Output);

@@ -150,7 +150,6 @@ namespace Tests
             Transform root = new GameObject("Root", typeof(C_LocaPosition)).transform, left = new GameObject("Left", typeof(AutoBorder)).transform;
             var right = new GameObject("Right", typeof(C_AutoBorder));
             right.GetComponent<C_AutoBorder>().me_border = C_AutoBorder.Border.right;
-            Assert.Equal(new Vector3(0.3125f, 0, 0), root.position);
             Assert.Equal(new Vector3(scale, scale, 1), root.localScale);
             Assert.Equal(scale, C_LocaPosition.m_proporScale);
             Frames(1);

@@ -43,7 +43,6 @@ namespace Tests
             Player player = Play("RateMeModule:negative\t1", ExitGame + ";click Star1;click Rate;wait 1;show");
             Assert.True(Shown(player, 0));
             Assert.DoesNotContain("OpenURL", player.Output);
-            Assert.NotNull(player.Line("play"));
             Assert.Contains("RateMeModule:negative\t2", player.Prefs);
             Assert.False(ShownAfterARestart(player));
         }

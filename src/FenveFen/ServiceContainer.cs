@@ -22,6 +22,8 @@ namespace FenveFen
 
         public static GameObject AddChild(string name)
         {
+            CheckContainer();
+
             GameObject child = new GameObject(name);
 
             child.GetComponent<Transform>().SetParent(container.transform, false);
@@ -46,6 +48,8 @@ namespace FenveFen
         {
             if (!EventSystem.current)
             {
+                CheckContainer();
+
                 GameObject systemGO = new GameObject("EventSystem", new System.Type[] { typeof(EventSystem) });
                 systemGO.GetComponent<Transform>().SetParent(container.GetComponent<Transform>(), false);
 

@@ -79,6 +79,7 @@ namespace RateMePlugin {
             }
             else {
                 Debug.LogWarning("RateMeModule: you have multiple instances of module in your scene");
+                Destroy(gameObject);
             }
         }
 

@@ -63,14 +63,17 @@ namespace UnityEngine
         public static void Save() => System.IO.File.WriteAllLines(File, Prefs.Select(p => p.Key + "\t" + p.Value));
     }
 
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
+        readonly HttpClient m_client = new HttpClient();
         readonly Task<byte[]> m_task;
 
         public WWW(string url)
         {
-            m_task = new HttpClient().GetByteArrayAsync(url);
+            m_task = m_client.GetByteArrayAsync(url);
         }
+
+        public void Dispose() => m_client.Dispose();
 
         public bool isDone => m_task.IsCompleted;
         public override bool keepWaiting => !isDone;

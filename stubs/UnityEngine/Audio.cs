@@ -51,6 +51,13 @@ namespace UnityEngine
             m_pausedAt = Time.unscaledTime;
         }
 
+        public void UnPause()
+        {
+            if (!m_paused) return;
+            m_paused = false;
+            m_start += Time.unscaledTime - m_pausedAt;
+        }
+
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1)
         {
             var go = new GameObject("One shot audio");
