@@ -13,7 +13,7 @@ public class C_ButItem : MonoBehaviour {
 	}
 	
 	public Vector2 f_GetPosition() {
-		return (Vector2)gameObject.transform.position;
+		return gameObject.transform.position;
 	}
 	
 	public void f_SetEnable(bool _flagEnable) {

@@ -32,8 +32,6 @@ public class C_selItem : MonoBehaviour
             }
             else if (Input.GetMouseButtonUp(0))
             {
-                Vector2 m_vectest = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-
                 if (Vector2.Distance(transform.localPosition, m_centerOK) < m_radius)
                 {
                     m_isBack = false;
@@ -65,7 +63,7 @@ public class C_selItem : MonoBehaviour
                     int m_indPart = Random.Range(8, 21);
                     for (int i = 0; i < m_indPart; i++)
                     {
-                        GameObject go = Instantiate(mc_game.mc_view._starOR, transform.localPosition + new Vector3(Random.Range(-0.55f, 0.55f), Random.Range(-0.55f, 0.55f), -0.1f), Quaternion.identity) as GameObject;
+                        Instantiate(mc_game.mc_view._starOR, transform.localPosition + new Vector3(Random.Range(-0.55f, 0.55f), Random.Range(-0.55f, 0.55f), -0.1f), Quaternion.identity);
                     }
 
                     mc_game.f_GameProgress(m_indexSelItem);
