@@ -162,21 +162,21 @@ public static class AudioController
     /// <returns>The src.</returns>
     static AudioSource GetSrc()
     {
-        AudioSource Src1=null;
+        AudioSource free_src=null;
         for (int i = 0; i < Src.Count;i++ )
         {
             if (!Src[i].isPlaying)
             {
-                Src1 = Src[i];
+                free_src = Src[i];
                 break;
             }
         }
-        if (Src1 == null)
+        if (free_src == null)
         {
-            Src1 = CreateSrc();
-            Src.Add(Src1);
+            free_src = CreateSrc();
+            Src.Add(free_src);
         }
-        return Src1;
+        return free_src;
     }
 	/// <summary>
 	/// Creates the SRC.
