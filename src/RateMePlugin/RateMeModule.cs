@@ -26,7 +26,7 @@ namespace RateMePlugin {
         private int negative_limit = 2;
         private int closed_limit = 5;
 
-        private float last_time = -60f;
+        private float last_time = -time_interval;
         private const bool use_time_scale = false;
         private const float time_interval = 60f;
 
