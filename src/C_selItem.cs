@@ -60,8 +60,8 @@ public class C_selItem : MonoBehaviour
             {
                 if (!m_isBack)
                 {
-                    int m_indPart = Random.Range(8, 21);
-                    for (int i = 0; i < m_indPart; i++)
+                    int starCount = Random.Range(8, 21);
+                    for (int i = 0; i < starCount; i++)
                     {
                         Instantiate(mc_game.mc_view._starOR, transform.localPosition + new Vector3(Random.Range(-0.55f, 0.55f), Random.Range(-0.55f, 0.55f), -0.1f), Quaternion.identity);
                     }
